@@ -495,6 +495,7 @@ namespace Ixlelin.UserPanel {
 			objCondition = objRetrieveEntity.NewCondition();
 			objCondition.Equals("COMP_CODE", _Entity.COMP_CODE);
 			objCondition.Equals("ACC_CODE", _Entity.ACC_CODE);
+			_DataPermission.TABLE_NAME = "ACCDTBM";
 			_DataPermission.UpdateCondition(objCondition);
 			EntityObject entityObject = Trans.RetrieveEntity(objRetrieveEntity);
 			if (entityObject != null) {

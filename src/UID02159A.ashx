@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="Ixlelin.UserPanel.UID02159A" %>
