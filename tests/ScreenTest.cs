@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -46,10 +47,10 @@ namespace UID02159A.Tests
                 + "', '" + name + "', '" + name.ToUpperInvariant() + "', '" + securityCode + "')");
         }
 
-        /// <summary>One request of the page: "name=value" pairs, read as the page reads them (Request[name]).</summary>
+        /// <summary>One request of the page: "name=value" pairs (a later one replaces an earlier), read as the page reads them (Request[name]).</summary>
         protected static string Page(params string[] pairs)
         {
-            string query = string.Join("&", pairs.Select(p => p.Substring(0, p.IndexOf('=')) + "=" + HttpUtility.UrlEncode(p.Substring(p.IndexOf('=') + 1))));
+            string query = string.Join("&", pairs.GroupBy(p => p.Split('=')[0]).Select(g => g.Last()).Select(p => p.Substring(0, p.IndexOf('=')) + "=" + HttpUtility.UrlEncode(p.Substring(p.IndexOf('=') + 1))));
             StringWriter output = new StringWriter();
             // Outside a web host, Mono's System.Web swaps in a web configuration system that has no application;
             // the test host keeps its own (App.config) for ConfigurationManager, as a hosted app keeps web.config.
@@ -61,12 +62,21 @@ namespace UID02159A.Tests
             return output.ToString();
         }
 
-        /// <summary>A request with the record fields: "COMP_CODE=01" posts Txt_ACCDTBM_COMP_CODE; a later field replaces an earlier one.</summary>
+        /// <summary>A request with the record fields: "COMP_CODE=01" posts Txt_ACCDTBM_COMP_CODE.</summary>
         protected static string Post(string liveBlock, string events, string viewStatus, params string[] fields)
         {
             return Page(new[] { liveBlock, "IsPostBack=1", "ZZEventArgs=" + events, "ZZEventStatus=VIEW", "ZZVIEW_STATUS_CODE=" + viewStatus }
-                .Concat(fields.Select(f => f.StartsWith("Z") || f.StartsWith("Txt_") || f.StartsWith("Wxf") ? f : "Txt_ACCDTBM_" + f))
-                .GroupBy(f => f.Split('=')[0]).Select(g => g.Last()).ToArray());
+                .Concat(fields.Select(f => f.StartsWith("Z") || f.StartsWith("Txt_") ? f : "Txt_ACCDTBM_" + f)).ToArray());
+        }
+
+        /// <summary>What the page's form posts, as a browser does (fields, checked boxes, selected options), then the changes.</summary>
+        protected static string[] Form(string html, params string[] changes)
+        {
+            string form = Regex.Match(html, "<form id=\"ZZForm\".*?</form>").Value;
+            IEnumerable<Match> fields = Regex.Matches(form, "<input type=\"(?:hidden|text|number|date)\" name=\"([^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
+                .Concat(Regex.Matches(form, "<input type=\"checkbox\" name=\"([^\"]*)\" value=\"([^\"]*)\" checked").Cast<Match>())
+                .Concat(Regex.Matches(form, "<select name=\"([^\"]*)\">.*?<option value=\"([^\"]*)\" selected").Cast<Match>());
+            return fields.Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value + "=" + m.Groups[2].Value)).Concat(changes).ToArray();
         }
 
         protected static string Field(string html, string name)
