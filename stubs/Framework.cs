@@ -181,7 +181,7 @@ namespace Ixlelin.Framework.Util
         public char Separator { get; set; } = '|';
         public char Separatorb { get; set; } = '=';
         public bool DecodeBase64 { get; set; }
-        public VContexts Values { get; } = new VContexts();
+        internal VContexts Values { get; } = new VContexts();
 
         public void Split()
         {

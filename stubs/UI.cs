@@ -248,7 +248,7 @@ namespace Ixlelin.Framework.UI
         public bool IsRender { get; set; }
         public bool WxfLook_Up { get; set; }
         public int PageSize { get; set; } = 15;
-        public int Page { get; private set; } = 1;
+        private int Page = 1;
         public VContexts VIEW_STATUS { get; set; } = new VContexts();
         public Wxf Wxf { get; private set; } = new Wxf();
 
