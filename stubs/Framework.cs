@@ -314,8 +314,7 @@ namespace Ixlelin.Framework.Business
 
         private string Column(string name)
         {
-            AttributeMapping mapping = AttributeMappings.FirstOrDefault(m => name == m.ColumnName || name == m.TableName + "." + m.ColumnName);
-            if (mapping == null) throw new ArgumentException("Not a column of the query: " + name);
+            AttributeMapping mapping = AttributeMapping.Find(AttributeMappings, name);
             return mapping.TableName + "." + mapping.ColumnName;
         }
 

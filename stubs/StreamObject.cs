@@ -25,6 +25,14 @@ namespace Dot.StreamObject
         public string ColumnName { get; set; } = "";
         public string Name { get; set; } = "";
         public bool IsKey { get; set; }
+
+        /// <summary>Checks a column name that may come from a request: only mapped columns, "TABLE." allowed.</summary>
+        internal static AttributeMapping Find(IEnumerable<AttributeMapping> columns, string name)
+        {
+            AttributeMapping mapping = columns.FirstOrDefault(c => name == c.ColumnName || name == c.TableName + "." + c.ColumnName);
+            if (mapping == null) throw new ArgumentException("Not a mapped column: " + name);
+            return mapping;
+        }
     }
 
     public class LogisticException : Exception
@@ -163,9 +171,7 @@ namespace Dot.StreamObject
         {
             EntityMap map = EntityMap.Of(criteria.EntityType);
             Dictionary<string, object> args = new Dictionary<string, object>();
-            string sql = "SELECT " + string.Join(", ", map.Columns.Select(c => c.ColumnName)) + " FROM " + map.Table
-                + criteria.Sql(args);
-            return Select(sql, args).Select(map.Load).ToList();
+            return Select(map.Select + criteria.Sql(args), args).Select(map.Load).ToList();
         }
 
         public List<T> RetrieveEntitys<T>(CriteriaRetrieve criteria) where T : EntityObject
@@ -185,8 +191,7 @@ namespace Dot.StreamObject
         {
             EntityMap map = EntityMap.Of(entity.GetType());
             Dictionary<string, object> args = new Dictionary<string, object>();
-            List<object[]> rows = Select("SELECT " + string.Join(", ", map.Columns.Select(c => c.ColumnName)) + " FROM "
-                + map.Table + " WHERE " + map.KeyWhere(entity, args), args);
+            List<object[]> rows = Select(map.Select + " WHERE " + map.KeyWhere(entity, args), args);
             entity.Verified = rows.Count > 0;
             if (entity.Verified) map.Fill(entity, rows[0]);
         }
@@ -237,13 +242,9 @@ namespace Dot.StreamObject
             return map;
         }
 
-        /// <summary>Checks a column name that may come from a request: only mapped columns, "TABLE." allowed.</summary>
-        public string Column(string name)
-        {
-            AttributeMapping mapping = Columns.FirstOrDefault(c => name == c.ColumnName || name == Table + "." + c.ColumnName);
-            if (mapping == null) throw new ArgumentException("Not a column of " + Table + ": " + name);
-            return mapping.ColumnName;
-        }
+        public string Column(string name) { return AttributeMapping.Find(Columns, name).ColumnName; }
+
+        public string Select { get { return "SELECT " + string.Join(", ", Columns.Select(c => c.ColumnName)) + " FROM " + Table; } }
 
         public string KeyWhere(EntityObject entity, Dictionary<string, object> args)
         {

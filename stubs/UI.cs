@@ -94,13 +94,15 @@ namespace Ixlelin.Framework.UI
 
         internal virtual string HiddenValue { get { return Text; } }
 
-        internal string Hidden() { return "<input type=\"hidden\" name=\"" + E(Name) + "\" value=\"" + E(HiddenValue) + "\">"; }
+        internal static string HiddenInput(string name, string value) { return "<input type=\"hidden\" name=\"" + E(name) + "\" value=\"" + E(value) + "\">"; }
+
+        internal string Hidden() { return HiddenInput(Name, HiddenValue); }
 
         /// <summary>Editable where STATUS_CODE lists the view status; otherwise shown, and posted as a hidden field.</summary>
         internal string Html(string viewStatus, StreamContext trans)
         {
             if (viewStatus != "" && STATUS_CODE.Split(',').Contains(viewStatus)) return Input(trans);
-            return "<input type=\"hidden\" name=\"" + E(Name) + "\" value=\"" + E(Text) + "\"><span>" + Display() + "</span>";
+            return HiddenInput(Name, Text) + "<span>" + Display() + "</span>";
         }
 
         protected virtual string Input(StreamContext trans)
@@ -410,9 +412,8 @@ namespace Ixlelin.Framework.UI
         public void Render(HtmlTextWriter objTextWriter)
         {
             WindowsStatus["IsPostBack"] = "1";
-            string hidden = string.Concat(XStatus.Carried.Select(n => "<input type=\"hidden\" name=\"" + n + "\" value=\"" + AComponent.E(WindowsStatus[n]) + "\">"))
-                + string.Concat(_Panels.Values.Select(p => "<input type=\"hidden\" name=\"" + AComponent.E(WebPanels.Prefix + p.Key)
-                    + "\" value=\"" + AComponent.E(p.Value) + "\">"));
+            string hidden = string.Concat(XStatus.Carried.Select(n => AComponent.HiddenInput(n, WindowsStatus[n])))
+                + string.Concat(_Panels.Values.Select(p => AComponent.HiddenInput(WebPanels.Prefix + p.Key, p.Value)));
             TextWriter w = objTextWriter;
             w.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + AComponent.E(UID_CODE) + "</title></head><body><h1>"
                 + AComponent.E(UID_CODE) + " " + AComponent.E(VIEW_STATUS_CODE) + "</h1>");
