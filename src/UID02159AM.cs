@@ -214,7 +214,7 @@ namespace Ixlelin.UserPanel {
 			oZZQLite.Make();
 			QueryRows queryRows = new QueryRows(Trans);
 			queryRows.CommandText = oZZQLite.SQLStatement;
-			queryRows.Top = 10;
+			queryRows.Top = oZZSQLStatement.Restrict;
 			queryRows.Open();
 
 			Wxf wxf = new Wxf();

@@ -80,7 +80,7 @@ namespace Ixlelin.UserPanel
                     // With no column chosen, the lookup text is matched against ACC_CODE.
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "ACC_CODE";
                     _UID02159AV.ZZPanels["UID02159A", "lookup"] = _UID02159AV.ZZLookup;
-                    _UID02159AV.ZZPanels["UID02159A", "column"] = _UID02159AV.ZZLookup;
+                    _UID02159AV.ZZPanels["UID02159A", "column"] = _UID02159AV.ZZWebOption;
                 }
             }
             else if (cDefined_Code == "PICKUP")
@@ -283,6 +283,7 @@ namespace Ixlelin.UserPanel
             }
             catch (Exception e)
             {
+                _UID02159AV.Exceptions.Add(new LogisticException("UID02159A", e.Message, ""));
                 Dot.StreamObject.ZZTrace.Error(ZFILE_NAME, e);
                 try
                 {

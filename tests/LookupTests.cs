@@ -92,6 +92,11 @@ namespace UID02159A.Tests
             Assert.Contains("<option value=\"ACCDTBM.ACC_NAME01\" selected>", html);
             Assert.Equal("1200", Field(html, "Txt_ACCDTBM_ACC_CODE"));
             Assert.Equal(new[] { "01/1100", "*01/1200" }, ListRows(html));
+
+            html = Page(Form(Page(Find(html, "Txt_Quick_Text=1100", "Txt_Quick_Field=")), "ZZEventArgs=RETRIEVE,ACTIVETAB", "ZZEventStatus=VIEW"));
+            Assert.Equal("1100", Field(html, "Txt_Quick_Text"));
+            Assert.Contains("<option value=\"\" selected>", html);
+            Assert.Equal("1100", Field(Page(Find(html)), "Txt_ACCDTBM_ACC_CODE"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace UID02159A.Tests
@@ -57,8 +58,18 @@ namespace UID02159A.Tests
             Assert.Contains(">Save</button>", html);
             Assert.DoesNotContain(">Edit</button>", html);
 
-            html = Page(Form(html, "Txt_ACCDTBM_COMP_CODE=02", "Txt_ACCDTBM_ACC_CODE=2000", "Txt_ACCDTBM_ACC_NAME01=Payables",
-                "Txt_ACCDTBM_ABBR_NAME=PAY", "Txt_ACCDTBM_SIGN_CODE=C", "Txt_ACCDTBM_PARENT_ACC_CODE=1000", "ZZEventArgs=SAVE", "ZZEventStatus=VIEW"));
+            string[] typed = Form(html, "Txt_ACCDTBM_COMP_CODE=02", "Txt_ACCDTBM_ACC_CODE=2000", "Txt_ACCDTBM_ACC_NAME01=Payables",
+                "Txt_ACCDTBM_ABBR_NAME=PAY", "Txt_ACCDTBM_SIGN_CODE=C", "Txt_ACCDTBM_PARENT_ACC_CODE=1000", "ZZEventArgs=SAVE", "ZZEventStatus=VIEW");
+            using (SqliteConnection otherWriter = new SqliteConnection("Data Source=|DataDirectory|UID02159A.db"))
+            {
+                otherWriter.Open();
+                new SqliteCommand("BEGIN IMMEDIATE", otherWriter).ExecuteNonQuery();
+                html = Page(typed);
+            }
+            Assert.Contains("<li>UID02159A: The database file is locked", html);
+            Assert.Equal("Payables", Field(html, "Txt_ACCDTBM_ACC_NAME01"));
+
+            html = Page(typed);
             Assert.Contains("<h1>UID02159A VIEW</h1>", html);
             Assert.Equal("Payables|C|1000|0", Exec("SELECT ACC_NAME01 || '|' || SIGN_CODE || '|' || PARENT_ACC_CODE || '|' || ACC_DT_BIT FROM ACCDTBM WHERE COMP_CODE = '02'"));
         }
