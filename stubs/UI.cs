@@ -275,6 +275,7 @@ namespace Ixlelin.Framework.UI
             ZZCOLUMN column = new ZZCOLUMN { Trans = Trans };
             Wxf = new Wxf();
             statement.oZZQLite.AttributeMappings.ForEach(Wxf.XDeclare);
+            List<bool> keyColumns = Wxf.Columns.Select(c => { column.getDefault(c.TableName, c.ColumnName); return column.PK_COLUMN_BIT; }).ToList();
             for (; !rows.EOF; rows.MoveNext())
             {
                 Wxf.AddNew();
@@ -282,8 +283,7 @@ namespace Ixlelin.Framework.UI
                 for (int i = 0; i < Wxf.Columns.Count; i++)
                 {
                     Wxf[Wxf.Columns[i].Name] = rows[i];
-                    column.getDefault(Wxf.Columns[i].TableName, Wxf.Columns[i].ColumnName);
-                    if (column.PK_COLUMN_BIT) key.Add(ZZGeneral.Base64Encoder(Wxf.Columns[i].ColumnName + "=" + rows[i]));
+                    if (keyColumns[i]) key.Add(ZZGeneral.Base64Encoder(Wxf.Columns[i].ColumnName + "=" + rows[i]));
                 }
                 Wxf.PK_DATA = string.Join("|", key);
                 Wxf.Update();
