@@ -309,7 +309,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02159AV.OnInit(objHttpContext);
             base.DbName = _UID02159AV.DbName;
-            base.DbName = _UID02159AV.DbName;
             base.ZZEventArgs = _UID02159AV.ZZEventArgs;
             base.ZZVIEW_STATUS_CODE = _UID02159AV.ZZVIEW_STATUS_CODE;
 
