@@ -102,7 +102,7 @@ namespace Ixlelin.UserPanel {
 				if (objEntityContainer.Count == 0) {
 					_Entity.Exceptions.Add(new LogisticException("COMP_CODE","DataNotFd",_Entity.COMP_CODE));
 				} else {
-					ZNCOMPTMEntity znComptmEntity = ((ZNCOMPTMEntity)(objEntityContainer[0]));
+					ZNCOMPTMEntity znComptmEntity = (ZNCOMPTMEntity)objEntityContainer[0];
 					if (znComptmEntity.Verified) {
 						_Entity.COMP_CODE = znComptmEntity.COMP_CODE;
 					} else {
@@ -126,7 +126,7 @@ namespace Ixlelin.UserPanel {
 				if (objEntityContainer.Count == 0) {
 					_Entity.Exceptions.Add(new LogisticException("PARENT_ACC_CODE","DataNotFd",_Entity.PARENT_ACC_CODE));
 				} else {
-					ACCDTBMEntity accDtbmEntity = ((ACCDTBMEntity)(objEntityContainer[0]));
+					ACCDTBMEntity accDtbmEntity = (ACCDTBMEntity)objEntityContainer[0];
 					if (accDtbmEntity.Verified) {
 						_Entity.PARENT_ACC_CODE = accDtbmEntity.ACC_CODE;
 					} else {
@@ -499,7 +499,7 @@ namespace Ixlelin.UserPanel {
 			_DataPermission.UpdateCondition(objCondition);
 			EntityObject entityObject = Trans.RetrieveEntity(objRetrieveEntity);
 			if (entityObject != null) {
-				ACCDTBMEntity entity = ((ACCDTBMEntity)(entityObject));
+				ACCDTBMEntity entity = (ACCDTBMEntity)entityObject;
 				if (entity.Verified) {
 					entity.ZCHG_DATE = DateTime.Now;
 					entity.ZCHG_USER = ZZLOGON_ID;
