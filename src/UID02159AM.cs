@@ -582,7 +582,7 @@ namespace Ixlelin.UserPanel {
 		/// </summary>
 		/// <returns>UID02159AE</returns>
 		/// <param name="_Entity">UID02159AE</param>
-		public UID02159AE UserDefine(XEventArgs cMethod,UID02159AE _Entity) {
+		public UID02159AE UserDefine(XEventArgs objEventArgs,UID02159AE _Entity) {
 
 			return _Entity;
 		}
