@@ -1,6 +1,6 @@
 // Stand-in for the Ixlelin.Framework parts that the screen was written on (that framework is not
-// available): named values, conversion, request helpers and the business-side parts, each backed by the
-// framework table DESIGN.md names (see db/schema.sql).
+// available): named values, conversion, request helpers and the business-side parts, each backed by its
+// framework table in db/schema.sql.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
