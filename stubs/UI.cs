@@ -90,11 +90,11 @@ namespace Ixlelin.Framework.UI
         public bool NEW_CELL { get; set; }
         public bool LINE_REVEAL { get; set; }
 
-        internal static string E(string text) { return HttpUtility.HtmlEncode(text); }
+        internal static string Encode(string text) { return HttpUtility.HtmlEncode(text); }
 
         internal virtual string HiddenValue { get { return Text; } }
 
-        internal static string HiddenInput(string name, string value) { return "<input type=\"hidden\" name=\"" + E(name) + "\" value=\"" + E(value) + "\">"; }
+        internal static string HiddenInput(string name, string value) { return "<input type=\"hidden\" name=\"" + Encode(name) + "\" value=\"" + Encode(value) + "\">"; }
 
         internal string Hidden() { return HiddenInput(Name, HiddenValue); }
 
@@ -107,13 +107,13 @@ namespace Ixlelin.Framework.UI
 
         protected virtual string Input(StreamContext trans)
         {
-            return "<input type=\"" + InputType + "\" name=\"" + E(Name) + "\" value=\"" + E(Text) + "\""
+            return "<input type=\"" + InputType + "\" name=\"" + Encode(Name) + "\" value=\"" + Encode(Text) + "\""
                 + (Length > 0 ? " maxlength=\"" + Length + "\"" : "") + ">";
         }
 
         protected virtual string InputType { get { return "text"; } }
 
-        protected virtual string Display() { return E(Text); }
+        protected virtual string Display() { return Encode(Text); }
     }
 
     public class WebTextBox : AComponent
@@ -123,7 +123,7 @@ namespace Ixlelin.Framework.UI
         protected override string Input(StreamContext trans)
         {
             if (Browser == null) return base.Input(trans);
-            return base.Input(trans).Replace(">", " list=\"" + E(Name) + "_list\">") + Browser.Html(Name + "_list", trans);
+            return base.Input(trans).Replace(">", " list=\"" + Encode(Name) + "_list\">") + Browser.Html(Name + "_list", trans);
         }
     }
 
@@ -137,8 +137,8 @@ namespace Ixlelin.Framework.UI
         internal string Html(string id, StreamContext trans)
         {
             string[] field = ACTIVE_FIELD.Split('.');
-            return "<datalist id=\"" + AComponent.E(id) + "\">" + string.Concat(trans.Query("SELECT DISTINCT " + field[1] + " FROM "
-                + field[0] + " ORDER BY 1").Select(row => "<option value=\"" + AComponent.E(Convert.ToString(row.Values.First())) + "\">"))
+            return "<datalist id=\"" + AComponent.Encode(id) + "\">" + string.Concat(trans.Query("SELECT DISTINCT " + field[1] + " FROM "
+                + field[0] + " ORDER BY 1").Select(row => "<option value=\"" + AComponent.Encode(Convert.ToString(row.Values.First())) + "\">"))
                 + "</datalist>";
         }
     }
@@ -165,7 +165,7 @@ namespace Ixlelin.Framework.UI
     {
         protected override string Input(StreamContext trans)
         {
-            return "<input type=\"checkbox\" name=\"" + E(Name) + "\" value=\"True\"" + (XConvert.IsTrue(Text) ? " checked" : "") + ">";
+            return "<input type=\"checkbox\" name=\"" + Encode(Name) + "\" value=\"True\"" + (XConvert.IsTrue(Text) ? " checked" : "") + ">";
         }
 
         protected override string Display() { return XConvert.IsTrue(Text) ? "[x]" : "[ ]"; }
@@ -185,11 +185,11 @@ namespace Ixlelin.Framework.UI
         {
             IEnumerable<KeyValuePair<string, string>> entries = Option.Any(o => o.Key == Text) ? Option
                 : new[] { new KeyValuePair<string, string>(Text, Text) }.Concat(Option);
-            return "<select name=\"" + E(Name) + "\">" + string.Concat(entries.Select(o => "<option value=\"" + E(o.Key) + "\""
-                + (o.Key == Text ? " selected" : "") + ">" + E(o.Value) + "</option>")) + "</select>";
+            return "<select name=\"" + Encode(Name) + "\">" + string.Concat(entries.Select(o => "<option value=\"" + Encode(o.Key) + "\""
+                + (o.Key == Text ? " selected" : "") + ">" + Encode(o.Value) + "</option>")) + "</select>";
         }
 
-        protected override string Display() { return E(Option.Where(o => o.Key == Text).Select(o => o.Value).FirstOrDefault() ?? Text); }
+        protected override string Display() { return Encode(Option.Where(o => o.Key == Text).Select(o => o.Value).FirstOrDefault() ?? Text); }
     }
 
     /// <summary>The quick-search box (Txt_Quick_Text) with its column box XWebOption.</summary>
@@ -295,17 +295,17 @@ namespace Ixlelin.Framework.UI
         {
             int pages = Math.Max(1, (Wxf.Rows.Count + PageSize - 1) / PageSize);
             int page = Math.Min(Page, pages);
-            string html = "<table border=\"1\" class=\"list\"><tr><th></th>" + string.Concat(Wxf.Columns.Select(c => "<th>" + E(c.Name) + "</th>")) + "</tr>";
+            string html = "<table border=\"1\" class=\"list\"><tr><th></th>" + string.Concat(Wxf.Columns.Select(c => "<th>" + Encode(c.Name) + "</th>")) + "</tr>";
             foreach (Dictionary<string, object> row in Wxf.Rows.Skip((page - 1) * PageSize).Take(PageSize))
             {
                 bool current = (string)row["PK_DATA"] == Pointer_Value;
                 html += "<tr" + (current ? " class=\"current\"" : "") + "><td>" + (current ? "&gt; " : "")
                     + (WxfLook_Up ? Window.Button("Pick", action, "RETRIEVE,PICKUP", "VIEW", (string)row["PK_DATA"], "") : "") + "</td>"
-                    + string.Concat(Wxf.Columns.Select(c => "<td>" + E(Convert.ToString(row[c.Name])) + "</td>")) + "</tr>";
+                    + string.Concat(Wxf.Columns.Select(c => "<td>" + Encode(Convert.ToString(row[c.Name])) + "</td>")) + "</tr>";
             }
             html += "</table><p>Page " + page + " of " + pages;
-            if (page > 1) html += " <button type=\"submit\" name=\"" + E(Name) + "_PAGE\" value=\"" + (page - 1) + "\">Previous page</button>";
-            if (page < pages) html += " <button type=\"submit\" name=\"" + E(Name) + "_PAGE\" value=\"" + (page + 1) + "\">Next page</button>";
+            if (page > 1) html += " <button type=\"submit\" name=\"" + Encode(Name) + "_PAGE\" value=\"" + (page - 1) + "\">Previous page</button>";
+            if (page < pages) html += " <button type=\"submit\" name=\"" + Encode(Name) + "_PAGE\" value=\"" + (page + 1) + "\">Next page</button>";
             return html + "</p>";
         }
     }
@@ -403,10 +403,10 @@ namespace Ixlelin.Framework.UI
         /// <summary>A submit button whose event fields go in the query string of its formaction.</summary>
         internal static string Button(string caption, string action, string events, string status, string opts, string form)
         {
-            return "<button type=\"submit\"" + (form != "" ? " form=\"" + form + "\"" : "") + " formaction=\"" + AComponent.E(action
+            return "<button type=\"submit\"" + (form != "" ? " form=\"" + form + "\"" : "") + " formaction=\"" + AComponent.Encode(action
                 + "?ZZEventArgs=" + HttpUtility.UrlEncode(events) + "&ZZEventStatus=" + HttpUtility.UrlEncode(status)
                 + "&ZZEventOpts=" + HttpUtility.UrlEncode(opts)) + "\">"
-                + AComponent.E(caption) + "</button>";
+                + AComponent.Encode(caption) + "</button>";
         }
 
         public void Render(HtmlTextWriter objTextWriter)
@@ -415,29 +415,29 @@ namespace Ixlelin.Framework.UI
             string hidden = string.Concat(XStatus.Carried.Select(n => AComponent.HiddenInput(n, WindowsStatus[n])))
                 + string.Concat(_Panels.Values.Select(p => AComponent.HiddenInput(WebPanels.Prefix + p.Key, p.Value)));
             TextWriter w = objTextWriter;
-            w.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + AComponent.E(UID_CODE) + "</title></head><body><h1>"
-                + AComponent.E(UID_CODE) + " " + AComponent.E(VIEW_STATUS_CODE) + "</h1>");
-            w.Write("<ul class=\"messages\">" + string.Concat(Exceptions.Select(e => "<li>" + AComponent.E(e.Name + ": " + e.Logistic
+            w.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + AComponent.Encode(UID_CODE) + "</title></head><body><h1>"
+                + AComponent.Encode(UID_CODE) + " " + AComponent.Encode(VIEW_STATUS_CODE) + "</h1>");
+            w.Write("<ul class=\"messages\">" + string.Concat(Exceptions.Select(e => "<li>" + AComponent.Encode(e.Name + ": " + e.Logistic
                 + (e.Refx != "" ? " (" + e.Refx + ")" : "")) + "</li>")) + "</ul>");
-            w.Write("<form id=\"ZZBlank\" method=\"post\" action=\"" + AComponent.E(_Action) + "\">" + hidden + "</form>");
-            w.Write("<form id=\"ZZForm\" method=\"post\" action=\"" + AComponent.E(_Action) + "\"><p class=\"toolbar\">");
+            w.Write("<form id=\"ZZBlank\" method=\"post\" action=\"" + AComponent.Encode(_Action) + "\">" + hidden + "</form>");
+            w.Write("<form id=\"ZZForm\" method=\"post\" action=\"" + AComponent.Encode(_Action) + "\"><p class=\"toolbar\">");
             foreach (WebBTN button in _ToolBar.BTNS.Where(b => b.ViewStatus == "" || b.ViewStatus.Split(',').Contains(VIEW_STATUS_CODE)))
                 w.Write(Button(button.Caption, _Action, button.Events, button.Status, "", button.Blank ? "ZZBlank" : "") + " ");
             w.Write("</p>");
             if (_Lookup != null)
-                w.Write("<p class=\"lookup\"><input type=\"text\" name=\"" + AComponent.E(_Lookup.Name) + "\" value=\"" + AComponent.E(_Lookup.Text) + "\"> "
+                w.Write("<p class=\"lookup\"><input type=\"text\" name=\"" + AComponent.Encode(_Lookup.Name) + "\" value=\"" + AComponent.Encode(_Lookup.Text) + "\"> "
                     + (_Lookup.XWebOption.STATUS_CODE == "HIDDEN" ? _Lookup.XWebOption.Hidden() : _Lookup.XWebOption.Html("VIEW", Trans))
                     + " " + Button("Find", _Action, "RETRIEVE,LOOKUP", "VIEW", "", "") + "</p>");
             foreach (XForm form in _Forms)
             {
                 w.Write("<table class=\"form\"><tr>");
                 foreach (AComponent c in form.Objects.Where(c => c.STATUS_CODE != "HIDDEN").OrderBy(c => c.Index))
-                    w.Write((c.NEW_LINE ? "</tr><tr>" : "") + "<th>" + AComponent.E(c.Caption) + (c.Compulsory ? " *" : "") + "</th><td>"
+                    w.Write((c.NEW_LINE ? "</tr><tr>" : "") + "<th>" + AComponent.Encode(c.Caption) + (c.Compulsory ? " *" : "") + "</th><td>"
                         + c.Html(VIEW_STATUS_CODE, Trans) + "</td>");
                 w.Write("</tr></table>" + string.Concat(form.Objects.Where(c => c.STATUS_CODE == "HIDDEN").Select(c => c.Hidden())));
                 w.Write("<table class=\"auth\"><tr>" + string.Concat(form.Auths.Select(c => (c.NEW_LINE ? "</tr><tr>" : "") + "<th>"
-                    + AComponent.E(c.Caption) + "</th><td>" + AComponent.E(c.Text) + "</td>")) + "</tr></table>");
-                w.Write(string.Concat(form.Depends.Select(d => "<p class=\"remark\">" + AComponent.E(d["REMARK"]) + "</p>")));
+                    + AComponent.Encode(c.Caption) + "</th><td>" + AComponent.Encode(c.Text) + "</td>")) + "</tr></table>");
+                w.Write(string.Concat(form.Depends.Select(d => "<p class=\"remark\">" + AComponent.Encode(d["REMARK"]) + "</p>")));
             }
             if (_WxfPanel != null && _WxfPanel.IsRender) w.Write(_WxfPanel.Html(_Action));
             w.Write(hidden + "</form></body></html>");
