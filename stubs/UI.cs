@@ -2,7 +2,6 @@
 // available): the request round trip, the controls, and one plain HTML page written by Window.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
@@ -414,33 +413,32 @@ namespace Ixlelin.Framework.UI
             WindowsStatus["IsPostBack"] = "1";
             string hidden = string.Concat(XStatus.Carried.Select(n => AComponent.HiddenInput(n, WindowsStatus[n])))
                 + string.Concat(_Panels.Values.Select(p => AComponent.HiddenInput(WebPanels.Prefix + p.Key, p.Value)));
-            TextWriter w = objTextWriter;
-            w.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + AComponent.Encode(UID_CODE) + "</title></head><body><h1>"
+            objTextWriter.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + AComponent.Encode(UID_CODE) + "</title></head><body><h1>"
                 + AComponent.Encode(UID_CODE) + " " + AComponent.Encode(VIEW_STATUS_CODE) + "</h1>");
-            w.Write("<ul class=\"messages\">" + string.Concat(Exceptions.Select(e => "<li>" + AComponent.Encode(e.Name + ": " + e.Logistic
+            objTextWriter.Write("<ul class=\"messages\">" + string.Concat(Exceptions.Select(e => "<li>" + AComponent.Encode(e.Name + ": " + e.Logistic
                 + (e.Refx != "" ? " (" + e.Refx + ")" : "")) + "</li>")) + "</ul>");
-            w.Write("<form id=\"ZZBlank\" method=\"post\" action=\"" + AComponent.Encode(_Action) + "\">" + hidden + "</form>");
-            w.Write("<form id=\"ZZForm\" method=\"post\" action=\"" + AComponent.Encode(_Action) + "\"><p class=\"toolbar\">");
+            objTextWriter.Write("<form id=\"ZZBlank\" method=\"post\" action=\"" + AComponent.Encode(_Action) + "\">" + hidden + "</form>");
+            objTextWriter.Write("<form id=\"ZZForm\" method=\"post\" action=\"" + AComponent.Encode(_Action) + "\"><p class=\"toolbar\">");
             foreach (WebBTN button in _ToolBar.BTNS.Where(b => b.ViewStatus == "" || b.ViewStatus.Split(',').Contains(VIEW_STATUS_CODE)))
-                w.Write(Button(button.Caption, _Action, button.Events, button.Status, "", button.Blank ? "ZZBlank" : "") + " ");
-            w.Write("</p>");
+                objTextWriter.Write(Button(button.Caption, _Action, button.Events, button.Status, "", button.Blank ? "ZZBlank" : "") + " ");
+            objTextWriter.Write("</p>");
             if (_Lookup != null)
-                w.Write("<p class=\"lookup\"><input type=\"text\" name=\"" + AComponent.Encode(_Lookup.Name) + "\" value=\"" + AComponent.Encode(_Lookup.Text) + "\"> "
+                objTextWriter.Write("<p class=\"lookup\"><input type=\"text\" name=\"" + AComponent.Encode(_Lookup.Name) + "\" value=\"" + AComponent.Encode(_Lookup.Text) + "\"> "
                     + (_Lookup.XWebOption.STATUS_CODE == "HIDDEN" ? _Lookup.XWebOption.Hidden() : _Lookup.XWebOption.Html("VIEW", Trans))
                     + " " + Button("Find", _Action, "RETRIEVE,LOOKUP", "VIEW", "", "") + "</p>");
             foreach (XForm form in _Forms)
             {
-                w.Write("<table class=\"form\"><tr>");
+                objTextWriter.Write("<table class=\"form\"><tr>");
                 foreach (AComponent c in form.Objects.Where(c => c.STATUS_CODE != "HIDDEN").OrderBy(c => c.Index))
-                    w.Write((c.NEW_LINE ? "</tr><tr>" : "") + "<th>" + AComponent.Encode(c.Caption) + (c.Compulsory ? " *" : "") + "</th><td>"
+                    objTextWriter.Write((c.NEW_LINE ? "</tr><tr>" : "") + "<th>" + AComponent.Encode(c.Caption) + (c.Compulsory ? " *" : "") + "</th><td>"
                         + c.Html(VIEW_STATUS_CODE, Trans) + "</td>");
-                w.Write("</tr></table>" + string.Concat(form.Objects.Where(c => c.STATUS_CODE == "HIDDEN").Select(c => c.Hidden())));
-                w.Write("<table class=\"auth\"><tr>" + string.Concat(form.Auths.Select(c => (c.NEW_LINE ? "</tr><tr>" : "") + "<th>"
+                objTextWriter.Write("</tr></table>" + string.Concat(form.Objects.Where(c => c.STATUS_CODE == "HIDDEN").Select(c => c.Hidden())));
+                objTextWriter.Write("<table class=\"auth\"><tr>" + string.Concat(form.Auths.Select(c => (c.NEW_LINE ? "</tr><tr>" : "") + "<th>"
                     + AComponent.Encode(c.Caption) + "</th><td>" + AComponent.Encode(c.Text) + "</td>")) + "</tr></table>");
-                w.Write(string.Concat(form.Depends.Select(d => "<p class=\"remark\">" + AComponent.Encode(d["REMARK"]) + "</p>")));
+                objTextWriter.Write(string.Concat(form.Depends.Select(d => "<p class=\"remark\">" + AComponent.Encode(d["REMARK"]) + "</p>")));
             }
-            if (_WxfPanel != null && _WxfPanel.IsRender) w.Write(_WxfPanel.Html(_Action));
-            w.Write(hidden + "</form></body></html>");
+            if (_WxfPanel != null && _WxfPanel.IsRender) objTextWriter.Write(_WxfPanel.Html(_Action));
+            objTextWriter.Write(hidden + "</form></body></html>");
         }
     }
 }
