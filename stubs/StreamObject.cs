@@ -169,9 +169,8 @@ namespace Dot.StreamObject
 
         public List<EntityObject> RetrieveEntitys(CriteriaRetrieve criteria)
         {
-            EntityMap map = EntityMap.Of(criteria.EntityType);
             Dictionary<string, object> args = new Dictionary<string, object>();
-            return Select(map.Select + criteria.Sql(args), args).Select(map.Load).ToList();
+            return Select(criteria.Map.Select + criteria.Sql(args), args).Select(criteria.Map.Load).ToList();
         }
 
         public List<T> RetrieveEntitys<T>(CriteriaRetrieve criteria) where T : EntityObject
@@ -289,29 +288,26 @@ namespace Dot.StreamObject
     public class CriteriaRetrieve
     {
         private readonly List<string> _Orders = new List<string>();
-        private readonly EntityMap _Map;
+        internal readonly EntityMap Map;
         private Condition _Condition;
 
         public CriteriaRetrieve(Type EntityType)
         {
-            this.EntityType = EntityType;
-            _Map = EntityMap.Of(EntityType);
+            Map = EntityMap.Of(EntityType);
         }
-
-        public Type EntityType { get; }
 
         /// <summary>The most rows to retrieve; 0 is no limit.</summary>
         public int Top { get; set; }
 
         public Condition NewCondition()
         {
-            _Condition = new Condition(_Map.Column);
+            _Condition = new Condition(Map.Column);
             return _Condition;
         }
 
         public void OrderBy(string column, bool asc)
         {
-            _Orders.Add(_Map.Column(column) + (asc ? " ASC" : " DESC"));
+            _Orders.Add(Map.Column(column) + (asc ? " ASC" : " DESC"));
         }
 
         internal string Sql(Dictionary<string, object> args)
